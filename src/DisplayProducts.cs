@@ -42,6 +42,8 @@ public class DisplayProducts : MonoBehaviour
 	
 	void OnDisable ()
 	{
+		StoreKitGUIManager.AndroidDisplayProducts -= AndroidDisplayProducts;
+		StoreKitGUIManager.AndroidProductPurchased -= AndroidProductPurchased;
 	}
 	
 	void Start()

@@ -226,7 +226,7 @@ public class GameEngine : MonoBehaviour {
 		return false;
 	}
 	
-	public static void PlaySound(string SoundToPlay, bool RandomPitch, bool FixedPitch, float pitch, float Volume) {
+	public static void PlaySound(string SoundToPlay, bool RandomPitch, bool FixedPitch, float pitch, float Volume = 1) {
 		GameObject MainCamera = Camera.main.gameObject;
 		Transform GameEngine = MainCamera.transform.Find("Sounds/" + SoundToPlay);
 		if (GameEngine) {
@@ -261,7 +261,7 @@ public class GameEngine : MonoBehaviour {
 	}
 	
 	public static void StopSound(string SoundToStop) {
-		GameObject TheSound = GameObject.Find("Sounds" + SoundToStop);
+		GameObject TheSound = GameObject.Find("Sounds/" + SoundToStop);
 		TheSound.GetComponent<AudioSource>().Stop();
 	}
 	

@@ -22,11 +22,9 @@ public class LevelGameEngine : MonoBehaviour {
 			Destroy((GameObject.Find("RoadTar1").transform.Find("Markers")).gameObject);
 		}
 		
-		// Looks up "RoadTBelowBridge1", not the "RoadBelowBridge1" name used in AssignMaterials,
-		// so the markers are removed only if a road has this exact name.
-		GameObject Markers2 = GameObject.Find("RoadTBelowBridge1");
+		GameObject Markers2 = GameObject.Find("RoadBelowBridge1");
 		if (Markers2) {
-			Destroy((GameObject.Find("RoadTBelowBridge1").transform.Find("Markers")).gameObject);
+			Destroy((GameObject.Find("RoadBelowBridge1").transform.Find("Markers")).gameObject);
 		}
 		
 		GameObject DirtMarkers = GameObject.Find("RoadDirtTrack1");

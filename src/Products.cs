@@ -142,7 +142,7 @@ public class Products : MonoBehaviour {
 						PlayerPrefs.SetFloat("Vehicle" + Vehicles.CurrentVehicle.VehicleName + "Front Wheel Radius", CurrentProducts[Item - 1].Value);
 					} if (ItemName == "Rear Wheel Radius") {
 						PlayerPrefs.SetFloat("Vehicle" + Vehicles.CurrentVehicle.VehicleName + "Rear Wheel Radius", CurrentProducts[Item - 1].Value);
-					} if (ItemName == "Suspension distance") {
+					} if (ItemName == "Suspension") {
 						PlayerPrefs.SetFloat("Vehicle" + Vehicles.CurrentVehicle.VehicleName + "Suspension Distance", CurrentProducts[Item - 1].Value);
 					}
 				}

@@ -16,4 +16,8 @@ public class RotateWorld : MonoBehaviour {
 		if (Direction == "right")
 			RotateDirection = -Vector3.right;
 	}
+	
+	void Update () {
+		transform.Rotate(RotateDirection * Time.deltaTime * RotationSpeed);
+	}
 }

@@ -329,8 +329,8 @@ public class VehicleChassis : MonoBehaviour
 
 
                 // Distance from the collider centre to the contact point along the car's up axis,
-                // minus the wheel radius.
-                travel = Vector3.Dot(collider.transform.position - hit.point, transform.up) - frontWheelRadius;
+                // minus that wheel's radius.
+                travel = Vector3.Dot(collider.transform.position - hit.point, transform.up) - (i < 2 ? frontWheelRadius : rearWheelRadius);
 
                 forwardSlip[i] = hit.forwardSlip;
                 sidewaysSlip[i] = hit.sidewaysSlip;

@@ -1,14 +1,17 @@
 using UnityEngine;
 
-public class CameraFollow : MonoBehaviour
+public class SmoothFollow : MonoBehaviour
 {
-    public Rigidbody Car;
+    public static Rigidbody Car;
+    public static Transform target;
+    public static bool ShouldFollow;
     public float Height = 5.0f;
     public float smooth = 5.0f;
 
     void Update()
     {
-        transform.LookAt(Car.transform); //Turn/ rotate the camera to point to the car object
+        if (!ShouldFollow) return;
+        transform.LookAt(target); //Turn/ rotate the camera to point to the car object
 
         Vector3 v = transform.eulerAngles;
         v.z = 0.0f;
