@@ -40,7 +40,7 @@ namespace UnityEngine
 			GameObject go = asset as GameObject;
 			if (!(go is null)) MarkPrefab(go);
 		}
-		static void MarkPrefab(GameObject go)
+		internal static void MarkPrefab(GameObject go)
 		{
 			go.prefab = true;
 			objects.Remove(go);

@@ -51,7 +51,9 @@ namespace UnityEngine
 		{
 			if (!(parentTransform is null)) parentTransform.children.Remove(this);
 			parentTransform = value;
-			if (!(value is null)) value.children.Add(this);
+			if (value is null) return;
+			value.children.Add(this);
+			if (value.gameObject.prefab) Engine.MarkPrefab(gameObject);
 		}
 
 		public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
