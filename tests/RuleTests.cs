@@ -222,4 +222,17 @@ public class RuleTests
 		Assert.Equal(1.2f, sources[0].pitch, 3);
 		Assert.Equal(0.8f, sources[1].pitch, 3);
 	}
+
+	[Fact]
+	public void Store_BackInTheMenuAPaidPurchasePaysOnce()
+	{
+		if (Play.Fresh()) return;
+		Play.Start("Menu");
+		Play.Do("tap StartButton", "wait 4.6", "tap Hills", "wait 2.5", "tap PauseButton", "tap QuitButton", "wait 1.5");
+		GoogleIAB.AnswerPaid = true;
+		Play.Do("tap GetMoreButton", "wait 1");
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(ProductToDisplay)).Length);
+		Play.Do("tap coins500", "wait 1.2");
+		Assert.Equal(1000, PlayerPrefs.GetInt("Coins"));
+	}
 }
