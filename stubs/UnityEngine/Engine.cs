@@ -169,8 +169,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner };
-			c.stack.Push(routine);
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Step(c);
 			return c;
@@ -188,24 +187,14 @@ namespace UnityEngine
 
 		static void Step(Coroutine c)
 		{
-			while (c.stack.Count > 0)
-			{
-				IEnumerator e = c.stack.Peek();
-				bool more;
-				try { more = e.MoveNext(); }
-				catch (Exception ex) { Console.WriteLine("Exception in coroutine of " + c.owner.GetType().Name + ": " + ex); more = false; c.stack.Clear(); }
-				if (!more) { if (c.stack.Count > 0) c.stack.Pop(); continue; }
-				object y = e.Current;
-				c.resumeFrame = frameCount + 1;
-				c.resumeAt = 0;
-				if (y is WaitForSeconds) c.resumeAt = time + ((WaitForSeconds)y).seconds;
-				else if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-				else if (y is Coroutine) c.stack.Push(WaitFor((Coroutine)y));
-				return;
-			}
-			c.done = true;
+			bool more;
+			try { more = c.routine.MoveNext(); }
+			catch (Exception ex) { Console.WriteLine("Exception in coroutine of " + c.owner.GetType().Name + ": " + ex); more = false; }
+			if (!more) { c.done = true; return; }
+			WaitForSeconds wait = c.routine.Current as WaitForSeconds;
+			c.resumeFrame = frameCount + 1;
+			c.resumeAt = wait == null ? 0 : time + wait.seconds;
 		}
-		static IEnumerator WaitFor(Coroutine other) { while (!other.done) yield return null; }
 
 		static void RunCoroutines()
 		{

@@ -6,7 +6,7 @@ using System;
 namespace UnityEngine
 {
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8 }
 
 	public class Rigidbody : Component
 	{
@@ -29,7 +29,7 @@ namespace UnityEngine
 	public class MeshCollider : Collider { public bool convex; }
 	public class CharacterJoint : Component { }
 
-	public struct JointSpring { public float spring, damper, targetPosition; }
+	public struct JointSpring { public float spring, damper; }
 	public struct WheelFrictionCurve { public float stiffness; }
 
 	public struct WheelHit
