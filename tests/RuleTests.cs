@@ -235,4 +235,13 @@ public class RuleTests
 		Play.Do("tap coins500", "wait 1.2");
 		Assert.Equal(1000, PlayerPrefs.GetInt("Coins"));
 	}
+
+	[Fact]
+	public void FPSCounter_ShowsOnlyWhenDebugIsEnabled()
+	{
+		if (Play.Fresh()) return;
+		Play.Start("VehicleTest", s => s.Replace("#Debug Enabled Start#\nno", "#Debug Enabled Start#\nyes"));
+		Play.Do("wait 1");
+		Assert.Equal("60 fps", Play.Get<GUIText>("FPS").text);
+	}
 }
