@@ -12,7 +12,7 @@ public static class Program
 		{
 			Console.WriteLine("> " + line);
 			try { Host.Do(line); }
-			catch (ArgumentException e) { Console.WriteLine(e.Message); }
+			catch (Exception e) { Console.WriteLine(e.Message); }
 		}
 	}
 }
