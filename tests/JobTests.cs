@@ -69,7 +69,7 @@ public class JobTests
 		Play.Do("tap CreditsButton", "wait 1.1");
 		Assert.Equal(0f, Play.Find("CreditsPanel").transform.localPosition.x, 3);
 		string[] credits = Play.Find("CreditsScrollBox").GetComponentsInChildren<SpriteText>().Select(t => t.Text).ToArray();
-		Assert.Equal(Scenes_Credits(), credits);
+		Assert.Equal(CreditLines(), credits);
 		Play.Do("tap CreditsScrollBox", "swipe right", "wait 1.1");
 		Assert.Equal(0f, Play.Find("CreditsPanel").transform.localPosition.x, 3);
 		Play.Do("swipe right", "wait 1.1");
@@ -77,7 +77,7 @@ public class JobTests
 		Assert.Equal(0f, Play.Find("Home").transform.localPosition.x, 3);
 	}
 
-	static string[] Scenes_Credits()
+	static string[] CreditLines()
 	{
 		return Play.Get<Menu>("Menu").AboutTextDoc.text.Split('\r');
 	}

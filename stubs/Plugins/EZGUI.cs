@@ -100,8 +100,8 @@ public class UIScrollList : ControlBase
 		UIListItem item = go.GetComponent<UIListItem>() ?? go.AddComponent<UIListItem>();
 		item.list = this;
 		items.Add(item);
-		SpriteText label = go.GetComponentsInChildren<SpriteText>().Length > 0 ? go.GetComponentsInChildren<SpriteText>()[0] : null;
-		if (text != null && label) label.Text = text;
+		SpriteText[] labels = go.GetComponentsInChildren<SpriteText>();
+		if (text != null && labels.Length > 0) labels[0].Text = text;
 		return item;
 	}
 
