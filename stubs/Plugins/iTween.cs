@@ -44,10 +44,8 @@ public class iTween : MonoBehaviour
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.args = lower;
-		tween.delay = Number("delay", 0);
-		tween.duration = Number("time", 1);
-
-		float Number(string key, float otherwise) { return lower.ContainsKey(key) ? Convert.ToSingle(lower[key]) : otherwise; }
+		tween.delay = tween.Arg("delay", 0);
+		tween.duration = tween.Arg("time", 1);
 	}
 
 	float Arg(string key, float otherwise) { return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise; }
