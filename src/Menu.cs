@@ -247,6 +247,7 @@ public class Menu : MonoBehaviour {
 	private void MusicSliderValueChanged(IUIObject obj) {
 		IgnoreFingerGestures();
 		Music.audio.volume = MusicSlider.Value;
+		GameEngine.MusicVolume = MusicSlider.Value;
 		PlayerPrefs.SetFloat("MusicVolume", MusicSlider.Value);
 	}
 	
