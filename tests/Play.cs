@@ -19,12 +19,13 @@ public static class Play
 
 	/// <summary>
 	/// Runs the calling test in a fresh copy of the program (its own load context, so every static
-	/// is as at program start) and returns true when it has; inside that copy it returns false.
+	/// is as at program start, with no saves) and returns true when it has; inside that copy it returns false.
 	/// </summary>
 	public static bool Fresh()
 	{
 		if (AssemblyLoadContext.GetLoadContext(typeof(Play).Assembly) != AssemblyLoadContext.Default) return false;
 		MethodBase test = new StackFrame(1).GetMethod();
+		File.Delete(PlayerPrefs.SaveFile);
 		Assembly copy = new ProgramCopy().LoadFromAssemblyPath(typeof(Play).Assembly.Location);
 		Type type = copy.GetType(test.DeclaringType.FullName);
 		try { type.GetMethod(test.Name).Invoke(Activator.CreateInstance(type), null); }
@@ -55,13 +56,14 @@ public static class Play
 		Host.Do("wait 0.05");
 	}
 
-	/// <summary>The program started again with its saves kept: the old engine and its lists are gone.</summary>
+	/// <summary>The program started again with its saves kept: the old engine and its lists are gone, the saves are read again.</summary>
 	public static void Restart(string scene, Func<string, string> settings = null)
 	{
 		foreach (GameEngine old in Object.FindObjectsOfType(typeof(GameEngine))) Object.Destroy(old.gameObject);
 		Engine.Frame();
 		typeof(GameEngine).GetField("GameEngineReady", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		GameEngine.Loaded = false;
+		typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Levels.LevelList.Clear();
 		Vehicles.VehicleList.Clear();
 		Products.ProductList.Clear();

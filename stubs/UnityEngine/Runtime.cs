@@ -1,8 +1,11 @@
 // Stand-in for UnityEngine's runtime services: Time (simulated, 60 frames a second), Debug,
-// PlayerPrefs (in memory), Application (level loading), Resources (the host's assets), TextAsset,
-// Screen and Input (fed by the host).
+// PlayerPrefs (kept in a file beside the program, read at first use and written on each change),
+// Application (level loading), Resources (the host's assets), TextAsset, Screen and Input (fed by the host).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,15 +28,31 @@ namespace UnityEngine
 
 	public sealed class PlayerPrefs
 	{
-		static Dictionary<string, object> values = new Dictionary<string, object>();
-		static T Get<T>(string key, T otherwise) { object v; return values.TryGetValue(key, out v) && v is T ? (T)v : otherwise; }
+		/// <summary>The saves: one key a line, with its type and value, beside the program.</summary>
+		public static readonly string SaveFile = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+		static Dictionary<string, object> values;
+		static Dictionary<string, object> Values { get { return values ?? (values = Load()); } }
+		static Dictionary<string, object> Load()
+		{
+			Dictionary<string, object> loaded = new Dictionary<string, object>();
+			if (File.Exists(SaveFile))
+				foreach (string[] f in File.ReadAllLines(SaveFile).Select(l => l.Split('\t')))
+					loaded[f[0]] = f[1] == "int" ? int.Parse(f[2], CultureInfo.InvariantCulture) : f[1] == "float" ? (object)float.Parse(f[2], CultureInfo.InvariantCulture) : f[2];
+			return loaded;
+		}
+		static void Set(string key, object value)
+		{
+			Values[key] = value;
+			File.WriteAllLines(SaveFile, values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+		}
+		static T Get<T>(string key, T otherwise) { object v; return Values.TryGetValue(key, out v) && v is T ? (T)v : otherwise; }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static string GetString(string key) { return Get(key, string.Empty); }
-		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static void DeleteAll() { values.Clear(); }
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static void DeleteAll() { Values.Clear(); File.Delete(SaveFile); }
 	}
 
 	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
