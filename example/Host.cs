@@ -1,7 +1,7 @@
 // The console host: plays Unity's part. It registers the assets and scenes (Scenes.cs), loads a
 // scene, and carries out one player action a line:
 // tap X, press X, release X, slide X V, swipe left|right|up|down, wait S, enter X, speed V, air,
-// key K, click T, show.
+// mouse X Y [S], key K, click T, show.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -48,6 +48,12 @@ public static class Host
 			case "enter": Enter(rest); break;
 			case "speed": Roll(Number(rest)); break;
 			case "air": foreach (WheelCollider w in Vehicle().GetComponentsInChildren<WheelCollider>()) w.ground = null; break;
+			case "mouse":
+				string[] axes = rest.Split(' ');
+				Engine.SetAxis("Mouse X", Number(axes[0]));
+				Engine.SetAxis("Mouse Y", Number(axes[1]));
+				if (axes.Length > 2) Engine.SetAxis("Mouse ScrollWheel", Number(axes[2]));
+				break;
 			case "key": Engine.PressKey(rest == "[" ? KeyCode.LeftBracket : rest == "]" ? KeyCode.RightBracket : (KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
 			case "click": Engine.Click(rest); break;
 			default: Console.WriteLine("Unknown action: " + line); return;

@@ -224,7 +224,8 @@ public static class Scenes
 		}
 	}
 
-	static Hud HUD()
+	/// <summary>The level's HUD; the vehicle test's has no Speedo (its test panel shows revs, gear and speed).</summary>
+	static Hud HUD(bool speedo = true)
 	{
 		GameObject hud = Make("HUD");
 		Hud h = hud.AddComponent<Hud>();
@@ -255,7 +256,7 @@ public static class Scenes
 		h.AllLevelsCompleted = Make("AllLevelsCompleted", panel, 0, 4);
 		Label(h.AllLevelsCompleted, "All Levels Completed");
 		Label(Make("TimeDisplay", hud, -6, -145), string.Empty).gameObject.AddComponent<TimeCounter>();
-		Label(Make("Speedo", hud, 6, -145), string.Empty).gameObject.AddComponent<Speedo>();
+		if (speedo) Label(Make("Speedo", hud, 6, -145), string.Empty).gameObject.AddComponent<Speedo>();
 		Label(Make("Coins", hud, 0, -145), string.Empty).gameObject.AddComponent<Coins>();
 		hud.AddComponent<Units>();
 		return h;
@@ -440,7 +441,7 @@ public static class Scenes
 	{
 		LoadEngine();
 		GameObject camera = MainCamera();
-		HUD();
+		HUD(false);
 		FPS();
 		string name = Block("Vehicles")[0].Split(',')[0];
 		GameObject vehicle = Vehicle(name);

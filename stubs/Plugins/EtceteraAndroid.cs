@@ -8,6 +8,6 @@ public class EtceteraAndroid
 		Console.WriteLine("[dialog] rating prompt asked for: " + title);
 	}
 	public static void showProgressDialog(string title, string message) { Console.WriteLine("[dialog] progress: " + title + " " + message); }
-	public static void hideProgressDialog() { }
+	public static void hideProgressDialog() { Console.WriteLine("[dialog] progress closed"); }
 	public static void showAlert(string title, string message, string positiveButton) { Console.WriteLine("[dialog] alert: " + title + " - " + message + " [" + positiveButton + "]"); }
 }
