@@ -35,9 +35,10 @@ public class JobTests
 		Play.Start("Loading");
 		Vector3 spark = Play.Find("Spark0").transform.position;
 		Play.Do("wait 2.5");
-		Assert.True(Play.Y("InAssociationWith") > -50);
 		Assert.Contains("SplashMusic", Play.Said());
 		Play.Do("wait 1");
+		Assert.Equal(117.57f, Play.Y("InAssociationWith"), 2);
+		Assert.Equal(184.73f, Play.Y("ClientLogo"), 2);
 		Assert.NotEqual(spark, Play.Find("Spark0").transform.position);
 		Assert.False(Play.Get<LightningBolt>("Bolt0").enabled);
 		Play.Do("wait 1.45");
@@ -45,6 +46,7 @@ public class JobTests
 		Assert.False(Play.Get<LightningBolt>("Bolt2").enabled);
 		Play.Do("wait 0.3");
 		Assert.True(Play.Get<LightningBolt>("Bolt2").enabled);
+		Assert.Equal(10.23f, Play.Y("LightningTarget"), 2);
 		Play.Do("wait 2");
 		Assert.Equal("Loading", Application.loadedLevelName);
 		Play.Do("wait 1.5");
@@ -92,6 +94,8 @@ public class JobTests
 		Assert.Equal(0.4f, Play.Get<AudioSource>("Music").volume);
 		Assert.Equal(0.6f, GameEngine.FXVolume);
 		Assert.Contains("[sound] ButtonSound volume 0.6", Play.Said());
+		Play.Do("wait 12");
+		Assert.Matches(@"\[sound\] MenuLoop\d volume 0.4 ", Play.Said());
 
 		Play.Restart("Menu");
 		Assert.Equal(0.4f, GameEngine.MusicVolume);
@@ -109,6 +113,7 @@ public class JobTests
 		Assert.Equal("Rig", Vehicles.CurrentVehicle.VehicleName);
 		Assert.Equal(2, PlayerPrefs.GetInt("LastActiveVehicle"));
 		Play.Do("tap RightArrow", "wait 0.1", "tap RightArrow", "wait 0.1");
+		Play.Restart("Menu");
 		Assert.Equal("Monster", Vehicles.CurrentVehicle.VehicleName);
 
 		GameObject truck = Vehicles.CurrentVehicleGO;
@@ -161,15 +166,14 @@ public class JobTests
 	{
 		if (Play.Fresh()) return;
 		Play.Start("Menu");
-		PlayerPrefs.SetInt("LevelHillsStar1", 1);
-		Levels.LevelList[0].Star1 = true;
+		Levels.SetStar1();
 		Play.Restart("Menu");
 		Play.Do("tap StartButton", "wait 4.6");
 		Assert.Equal(-0.4f, Play.Find("LevelSelect").transform.localPosition.x, 3);
 		Transform[] rows = Play.Find("LevelSelectScrollBox").transform.Cast<Transform>().ToArray();
 		Assert.Equal("Hills", rows[0].Find("LevelNameText").GetComponent<SpriteText>().Text);
 		Assert.Equal("Roll over the green hills", rows[0].Find("LevelDescriptionText").GetComponent<SpriteText>().Text);
-		Assert.NotNull(rows[0].Find("Star(Clone)"));
+		Assert.Single(rows[0].Cast<Transform>(), t => t.name == "Star(Clone)");
 		Assert.Null(rows[1].Find("LevelNameText"));
 		Assert.Equal("Race through the dusty quarry", rows[1].Find("LevelDescriptionText").GetComponent<SpriteText>().Text);
 		Assert.NotNull(rows[2].Find("BonusRound(Clone)"));
@@ -259,7 +263,9 @@ public class JobTests
 	{
 		if (Play.Fresh()) return;
 		Play.Start("LevelHills");
+		GameObject coin = Play.Find("Coin");
 		Play.Do("wait 0.5", "enter Coin", "wait 0.1");
+		Assert.True(coin.transform.position.y > 1);
 		Assert.Equal(1, Levels.CurrentLevel.Coins);
 		Assert.Equal(501, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal("T-Bucks: 501", Play.Text("HUD/Coins"));
@@ -313,7 +319,6 @@ public class JobTests
 		if (Play.Fresh()) return;
 		Play.Start("LevelHills");
 		Play.Do("wait 1", "tap PauseButton");
-		float paused = TimeCounter.GetTime();
 		string clock = Play.Text("TimeDisplay");
 		Play.Do("wait 2");
 		Assert.Equal(clock, Play.Text("TimeDisplay"));
@@ -321,8 +326,6 @@ public class JobTests
 		Assert.Equal(3.6f, Play.Y("NextButton"), 2);
 		Play.Do("tap ResumeButton", "wait 0.6");
 		Assert.Null(Play.Find("LevelControl"));
-		Play.Do("wait 1");
-		Assert.Equal(paused + 1.6f, TimeCounter.GetTime(), 1);
 
 		Play.Do("tap PauseButton", "tap RetryButton", "wait 1.1");
 		Assert.Equal("LevelHills", Application.loadedLevelName);
@@ -352,6 +355,8 @@ public class JobTests
 		Assert.Equal("1:00:000", Play.Text("TimeToBeat"));
 		Play.Do("wait 2");
 		Assert.Matches(@"^Time: 0:0[12]:\d{3}$", Play.Text("TimeDisplay"));
+		Play.Do("tap PauseButton", "wait 2", "tap ResumeButton", "wait 1", "tap PauseButton", "wait 2", "tap ResumeButton", "wait 1");
+		Assert.Equal(4, Time.timeSinceLevelLoad - TimeCounter.GetTime(), 0.1);
 		Assert.Equal("1:15:250", TimeCounter.FormatTime(75.25f));
 	}
 
@@ -424,9 +429,7 @@ public class JobTests
 		Assert.Null(Play.Get<FPSCounter>("FPS").guiText);
 
 		Vector3 orbit = Camera.main.transform.position;
-		Engine.SetAxis("Mouse X", 10);
-		Engine.SetAxis("Mouse ScrollWheel", -1);
-		Play.Do("wait 0.1");
+		Play.Do("mouse 10 0 -1", "wait 0.1");
 		Assert.NotEqual(orbit, Camera.main.transform.position);
 		Assert.Equal(3f, Play.Get<MouseOrbit>("Main Camera").distance);
 	}
@@ -458,9 +461,15 @@ public class JobTests
 		Assert.Null(Play.Find("RoadBelowBridge1/Markers"));
 		Assert.Null(Play.Find("RoadDirtTrack1/Markers"));
 		Assert.Equal(7, MemoryManager.ObjectsToDestroy.Count);
-		Play.Do("enter Ring");
-		Assert.Equal(5.3f, Play.Find("Door").transform.localEulerAngles.x, 2);
 		Play.Said();
+		Play.Do("enter Ring", "enter Coin");
+		Assert.Equal(5.3f, Play.Find("Door").transform.localEulerAngles.x, 2);
+		Assert.DoesNotContain("crashcollision", Play.Said());
+		GameObject spinning = Play.Find("SpinningWheel");
+		spinning.SendMessage("OnTriggerEnter", Vehicles.CurrentVehicleGO.GetComponentsInChildren<WheelCollider>()[0]);
+		spinning.SendMessage("OnTriggerEnter", new GameObject("CharacterJoint").AddComponent<BoxCollider>());
+		Play.Do("wait 0.02");
+		Assert.Null(Play.Find("WheelDust(Clone)"));
 		Play.Do("enter SpinningWheel");
 		Assert.Contains("WheelCollideSound", Play.Said());
 		Assert.NotNull(Play.Find("WheelDust(Clone)"));
@@ -475,7 +484,7 @@ public class JobTests
 		Play.Do("wait 0.2");
 		Assert.Null(Play.Find("Smoke"));
 		Assert.Equal(170f, Play.Find("Signpost").transform.eulerAngles.y, 2);
-		Assert.NotEqual(0f, Play.Find("World").transform.eulerAngles.y);
+		Assert.InRange(Play.Find("World").transform.eulerAngles.y, 290f, 300f);
 		Assert.Equal(Application.dataPath + "/Raw", Pathing.AppContentDataUri);
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Assert.Equal(Application.dataPath + "/StreamingAssets", Pathing.AppContentDataUri);

@@ -125,6 +125,11 @@ public class RuleTests
 		Play.Do("wait 0.02");
 		Assert.Equal(new[] { true, true, true, false }, chassis.wheelTransforms.Select(w => w == null));
 		Assert.Null(Play.Find("Wheel0").transform.parent);
+
+		Play.Restart("LevelHills");
+		Play.Do("wait 0.5", "enter EndTrigger", "speed 20", "wait 0.5", "speed 0", "wait 3.5");
+		Assert.Contains("crashcollision", Play.Said());
+		Assert.Equal(4.17f, Play.Y("GameFailedHeading"), 2);
 	}
 
 	[Fact]
