@@ -12,12 +12,16 @@ public static class Host
 {
 	static bool ready;
 
-	/// <summary>Registers the assets and scenes (once) and loads the scene.</summary>
+	/// <summary>Sets the culture and registers the assets and scenes (once), and loads the scene.</summary>
 	public static void Start(string scene)
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		if (!ready) { Scenes.Register(); ready = true; }
+		if (!ready)
+		{
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Scenes.Register();
+			ready = true;
+		}
 		Application.LoadLevel(scene);
 		Engine.Frame();
 	}

@@ -460,7 +460,7 @@ public static class Scenes
 		for (int i = 1; i <= 6; i++) { side.Add("BushLeft" + i); side.Add("BushRight" + i); }
 		for (int i = 1; i <= 5; i++) side.Add("TreesLeft" + i);
 		Roads(false, side.ToArray());
-		GameObject.Find("RoadDirt1").AddComponent<RandomiseTerrain>();
+		GameObject.Find("RoadDirt1").AddComponent<RandomiseTerrain>().AddCollider = true;
 		AssignMaterials assign = Make("Environment").AddComponent<AssignMaterials>();
 		assign.ShouldAssign = true;
 		assign.RandomizeMeshes = true;

@@ -113,38 +113,38 @@ using UnityEngine;
 				RoadBelowBridgeRight    = RoadBelowBridge.transform.Find("Side Objects/RoadSideLeft1"	);
 			}	 
 			
-			// RoadDirtTrack1 is not guarded: a scene without it throws here, and every dirt-road
-			// child path below must also exist.
+			// RoadDirtTrack1 is optional too, but every dirt-road child path below must exist once
+			// the road is found.
 			GameObject DirtRoad = GameObject.Find("RoadDirtTrack1");
-			SetStatic(DirtRoad.transform);			
+			if (DirtRoad) SetStatic(DirtRoad.transform);			
 			
-			Transform DirtRoadLeft 	= DirtRoad.transform.Find("Side Objects/RoadSideRigt1"	);
-			Transform DirtRoadRight = DirtRoad.transform.Find("Side Objects/RoadSideLeft1"	);
-			Transform DirtRoadTrack = DirtRoad.transform.Find("Side Objects/RoadDirt1"		);
+			Transform DirtRoadLeft 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/RoadSideRigt1"	) : null;
+			Transform DirtRoadRight = DirtRoad ? DirtRoad.transform.Find("Side Objects/RoadSideLeft1"	) : null;
+			Transform DirtRoadTrack = DirtRoad ? DirtRoad.transform.Find("Side Objects/RoadDirt1"		) : null;
 			
-			Transform DirtRoadObjects3 	= DirtRoad.transform.Find("Side Objects/BushLeft1"		);
-			Transform DirtRoadObjects4 	= DirtRoad.transform.Find("Side Objects/BushLeft2"		);
-			Transform DirtRoadObjects5 	= DirtRoad.transform.Find("Side Objects/BushLeft3"		);
-			Transform DirtRoadObjects6 	= DirtRoad.transform.Find("Side Objects/BushLeft4"		);
-			Transform DirtRoadObjects7 	= DirtRoad.transform.Find("Side Objects/BushLeft5"		);
-			Transform DirtRoadObjects8 	= DirtRoad.transform.Find("Side Objects/BushLeft6"		);
+			Transform DirtRoadObjects3 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft1"		) : null;
+			Transform DirtRoadObjects4 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft2"		) : null;
+			Transform DirtRoadObjects5 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft3"		) : null;
+			Transform DirtRoadObjects6 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft4"		) : null;
+			Transform DirtRoadObjects7 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft5"		) : null;
+			Transform DirtRoadObjects8 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushLeft6"		) : null;
             								
-			Transform DirtRoadObjects9 	= DirtRoad.transform.Find("Side Objects/BushRight1"		);
-			Transform DirtRoadObjects10 = DirtRoad.transform.Find("Side Objects/BushRight2"		);
-			Transform DirtRoadObjects11 = DirtRoad.transform.Find("Side Objects/BushRight3"		);
-			Transform DirtRoadObjects12 = DirtRoad.transform.Find("Side Objects/BushRight4"		);
-			Transform DirtRoadObjects13 = DirtRoad.transform.Find("Side Objects/BushRight5"		);
-			Transform DirtRoadObjects14 = DirtRoad.transform.Find("Side Objects/BushRight6"		);
+			Transform DirtRoadObjects9 	= DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight1"		) : null;
+			Transform DirtRoadObjects10 = DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight2"		) : null;
+			Transform DirtRoadObjects11 = DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight3"		) : null;
+			Transform DirtRoadObjects12 = DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight4"		) : null;
+			Transform DirtRoadObjects13 = DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight5"		) : null;
+			Transform DirtRoadObjects14 = DirtRoad ? DirtRoad.transform.Find("Side Objects/BushRight6"		) : null;
 
-			Transform DirtRoadObjects15 = DirtRoad.transform.Find("Side Objects/rocks"			);
-			Transform DirtRoadObjects16 = DirtRoad.transform.Find("Side Objects/rocksRight"		);
-			Transform DirtRoadObjects17 = DirtRoad.transform.Find("Side Objects/rocksRightBig"	);
+			Transform DirtRoadObjects15 = DirtRoad ? DirtRoad.transform.Find("Side Objects/rocks"			) : null;
+			Transform DirtRoadObjects16 = DirtRoad ? DirtRoad.transform.Find("Side Objects/rocksRight"		) : null;
+			Transform DirtRoadObjects17 = DirtRoad ? DirtRoad.transform.Find("Side Objects/rocksRightBig"	) : null;
 
-			Transform DirtRoadObjects18 = DirtRoad.transform.Find("Side Objects/TreesLeft1"		);
-			Transform DirtRoadObjects19 = DirtRoad.transform.Find("Side Objects/TreesLeft2"		);
-			Transform DirtRoadObjects20 = DirtRoad.transform.Find("Side Objects/TreesLeft3"		);
-			Transform DirtRoadObjects21 = DirtRoad.transform.Find("Side Objects/TreesLeft4"		);
-			Transform DirtRoadObjects22 = DirtRoad.transform.Find("Side Objects/TreesLeft5"		);
+			Transform DirtRoadObjects18 = DirtRoad ? DirtRoad.transform.Find("Side Objects/TreesLeft1"		) : null;
+			Transform DirtRoadObjects19 = DirtRoad ? DirtRoad.transform.Find("Side Objects/TreesLeft2"		) : null;
+			Transform DirtRoadObjects20 = DirtRoad ? DirtRoad.transform.Find("Side Objects/TreesLeft3"		) : null;
+			Transform DirtRoadObjects21 = DirtRoad ? DirtRoad.transform.Find("Side Objects/TreesLeft4"		) : null;
+			Transform DirtRoadObjects22 = DirtRoad ? DirtRoad.transform.Find("Side Objects/TreesLeft5"		) : null;
 			
 				
 			Material RoadSide 	= null;
@@ -180,21 +180,21 @@ using UnityEngine;
 				Rocks 		= RocksDessert;
 			}
 			
-			// Each call edits the shared mesh asset in place, so repeated runs keep stacking
-			// height on the same vertices.
-			if (RandomizeMeshes)
+			// Each call edits the object's own copy of the mesh, so repeated runs keep stacking
+			// height on that copy, not on the mesh asset.
+			if (RandomizeMeshes && DirtRoad)
 			{
 				RandomiseMesh(DirtRoadLeft.gameObject,  	0.5f, false);
 				RandomiseMesh(DirtRoadRight.gameObject, 	1,    false);
 				RandomiseMesh(DirtRoadTrack.gameObject, 	0.2f, true );
 			}
 			
-			// Adds a new MeshCollider on every pass without checking for an existing one, so
-			// colliders pile up while ShouldAssign is on.
+			// Adds the MeshCollider only if none is present, so repeated passes keep one.
 			if (TarRoad)
 			{
 				Transform RoadSideDual 	= TarRoad.transform.Find("Side Objects/RoadTarDual1"	);
-				RoadSideDual.gameObject.AddComponent<MeshCollider>();
+				if (!RoadSideDual.gameObject.GetComponent<MeshCollider>())
+					RoadSideDual.gameObject.AddComponent<MeshCollider>();
 			}
 			
 			if (TarRoad)
@@ -230,35 +230,38 @@ using UnityEngine;
 				RoadBelowBridgeRight.renderer.material = RoadSide;
 			}
 
-		    DirtRoadLeft .renderer.material = RoadSide;
-			DirtRoadRight.renderer.material = RoadSide;
+			if (DirtRoad)
+			{
+			    DirtRoadLeft .renderer.material = RoadSide;
+				DirtRoadRight.renderer.material = RoadSide;
 			
-			DirtRoadTrack.renderer.material = RoadTrack;
-			DirtRoadTrack.renderer.material = RoadTrack;
+				DirtRoadTrack.renderer.material = RoadTrack;
+				DirtRoadTrack.renderer.material = RoadTrack;
 			
-			DirtRoadObjects3 .renderer.material = Trees;
-			DirtRoadObjects4 .renderer.material = Trees;
-			DirtRoadObjects5 .renderer.material = Trees;
-			DirtRoadObjects6 .renderer.material = Trees;
-			DirtRoadObjects7 .renderer.material = Trees;
-			DirtRoadObjects8 .renderer.material = Trees;
+				DirtRoadObjects3 .renderer.material = Trees;
+				DirtRoadObjects4 .renderer.material = Trees;
+				DirtRoadObjects5 .renderer.material = Trees;
+				DirtRoadObjects6 .renderer.material = Trees;
+				DirtRoadObjects7 .renderer.material = Trees;
+				DirtRoadObjects8 .renderer.material = Trees;
 			
-			DirtRoadObjects9 .renderer.material = Trees;
-			DirtRoadObjects10.renderer.material = Trees;
-			DirtRoadObjects11.renderer.material = Trees;
-			DirtRoadObjects12.renderer.material = Trees;
-			DirtRoadObjects13.renderer.material = Trees;
-			DirtRoadObjects14.renderer.material = Trees;	
+				DirtRoadObjects9 .renderer.material = Trees;
+				DirtRoadObjects10.renderer.material = Trees;
+				DirtRoadObjects11.renderer.material = Trees;
+				DirtRoadObjects12.renderer.material = Trees;
+				DirtRoadObjects13.renderer.material = Trees;
+				DirtRoadObjects14.renderer.material = Trees;	
 			
-			DirtRoadObjects15.renderer.material = Rocks;
-			DirtRoadObjects16.renderer.material = Rocks;
-			DirtRoadObjects17.renderer.material = Rocks;
+				DirtRoadObjects15.renderer.material = Rocks;
+				DirtRoadObjects16.renderer.material = Rocks;
+				DirtRoadObjects17.renderer.material = Rocks;
 	
-			DirtRoadObjects18.renderer.material = Trees;
-			DirtRoadObjects19.renderer.material = Trees;
-			DirtRoadObjects20.renderer.material = Trees;
-			DirtRoadObjects21.renderer.material = Trees;
-			DirtRoadObjects22.renderer.material = Trees;
+				DirtRoadObjects18.renderer.material = Trees;
+				DirtRoadObjects19.renderer.material = Trees;
+				DirtRoadObjects20.renderer.material = Trees;
+				DirtRoadObjects21.renderer.material = Trees;
+				DirtRoadObjects22.renderer.material = Trees;
+			}
 
 		}
 	}
@@ -280,7 +283,7 @@ using UnityEngine;
 	/// </summary>
 	void RandomiseMesh (GameObject SourceMesh, float Multiplier, bool AddCollider)
 	{
-		Mesh SourceMeshMesh = SourceMesh.GetComponent<MeshFilter>().sharedMesh;
+		Mesh SourceMeshMesh = SourceMesh.GetComponent<MeshFilter>().mesh;
 
 		Vector3[] Vertices = SourceMeshMesh.vertices;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class GameEngine : MonoBehaviour {
 	public delegate IEnumerator DisplayClientMessageFunction(string Title, string MessageToDisplay, bool ShowButton);
@@ -187,7 +188,7 @@ public class GameEngine : MonoBehaviour {
 			Transform GameEngine = MainCamera.transform.Find("Sounds/" + SplitString[0]);
 			if (GameEngine) {
 				AudioSource Sound = GameEngine.GetComponent<AudioSource>();
-				Sound.pitch = float.Parse(SplitString[1]);
+				Sound.pitch = float.Parse(SplitString[1], CultureInfo.InvariantCulture);
 				Sound.volume = FXVolume * Volume;
 				Sound.Play();
 			}

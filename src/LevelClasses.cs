@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class Level {
 	public string LevelName;
@@ -60,7 +61,7 @@ public class Levels : MonoBehaviour {
 			if (LevelItem[4] == "1")
 				TheLevelToCreate.EmitDust = true;
 			
-			TheLevelToCreate.RequiredTimeToComplete = float.Parse(LevelItem[5]);
+			TheLevelToCreate.RequiredTimeToComplete = float.Parse(LevelItem[5], CultureInfo.InvariantCulture);
 			TheLevelToCreate.Environment = LevelItem[6];
 			
 			Levels.LevelList.Add(TheLevelToCreate);

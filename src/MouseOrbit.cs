@@ -31,9 +31,9 @@ public class MouseOrbit : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs per physics step, so the mouse axes are sampled at the fixed rate.
+    /// Runs once a frame, so each frame's mouse and scroll deltas are applied once.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (enableOrbit)
         {

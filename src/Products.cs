@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class Products : MonoBehaviour {
 	public static List<Product> ProductList = new List<Product>();
@@ -43,7 +44,7 @@ public class Products : MonoBehaviour {
 			string[] RowSplit = Regex.Split(Row, ",");
 			TempProduct.Name = RowSplit[0];
 			TempProduct.Price = int.Parse(RowSplit[2]);
-			TempProduct.Value = float.Parse(RowSplit[3]);
+			TempProduct.Value = float.Parse(RowSplit[3], CultureInfo.InvariantCulture);
 			Products.ProductList.Add(TempProduct);
 			
 			// Only on the very first run are the row defaults copied into PlayerPrefs; later runs

@@ -13,7 +13,7 @@ public class RandomiseTerrain : MonoBehaviour {
 	/// Random.Range(0, negative), so they can drop.
 	/// </summary>
 	void Start () {
-		Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
+		Mesh mesh = GetComponent<MeshFilter>().mesh;
         Vector3[] vertices = mesh.vertices;
         for (int i = 0; i < vertices.Length; i++)
         {
@@ -25,10 +25,11 @@ public class RandomiseTerrain : MonoBehaviour {
 			}
             vertices[i].y += Random.Range(0, theHeight);
         }
-        // Writes back to the shared mesh, so every object using it changes too.
+        // Writes back to this object's own copy of the mesh, so the mesh asset and other objects
+        // using it stay as they were.
         mesh.vertices = vertices;
 		
-		if (gameObject.name == "RoadDirt1") {
+		if (AddCollider) {
 			if (!gameObject.GetComponent<MeshCollider>()) {
 				gameObject.AddComponent<MeshCollider>();
 			}

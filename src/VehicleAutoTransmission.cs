@@ -50,8 +50,8 @@ public class VehicleAutoTransmission : MonoBehaviour
                 newGearIndex++;
             }
 
-            // Set gear index with clamped value
-            engine.gearIndex = Mathf.Clamp(newGearIndex, -1, engine.numberOfGears);
+            // Set gear index with clamped value; leaving reverse comes back to first gear
+            engine.gearIndex = Mathf.Clamp(newGearIndex, 1, engine.numberOfGears);
         }
     }
 }

@@ -116,9 +116,10 @@ public class VehicleChassis : MonoBehaviour
 
     void CheckForCrash()
     {
-        // Change in speed per fixed step, divided by 15. Example: dropping from 20 to 13 in a 0.02
-        // s step gives -350 / 15 = -23.3, which is below -20 and counts as a crash.
-        acceleration = (rigidbody.velocity.magnitude - PreviousSpeed) / Time.fixedDeltaTime;
+        // Change in speed over the last frame, per fixed step or per frame, whichever is longer,
+        // divided by 15. Example: dropping from 20 to 13 in a 0.02 s step gives -350 / 15 = -23.3,
+        // which is below -20 and counts as a crash.
+        acceleration = (rigidbody.velocity.magnitude - PreviousSpeed) / Mathf.Max(Time.deltaTime, Time.fixedDeltaTime);
         acceleration /= 15;
 
         PreviousSpeed = rigidbody.velocity.magnitude;
@@ -274,8 +275,9 @@ public class VehicleChassis : MonoBehaviour
         // Runs before the wheel loop, because the loop writes wheelTorque into the colliders.
         SplitTorqueToDriveWheels(motorTorque);
 
-        // This count is checked inside the loop, so it covers only the wheels handled so far. A
-        // grounded wheel also clears Lean, so leaning needs a new press after touchdown.
+        // This count is checked at the last wheel, so lean and the tire-sound pause act only when
+        // no wheel is grounded. A grounded wheel also clears Lean, so leaning needs a new press
+        // after touchdown.
         AmmountOfWheelsTouching = 0;
 
         for (int i = 0; i < 4; i++)
@@ -287,7 +289,8 @@ public class VehicleChassis : MonoBehaviour
             // Stays at the full suspension distance when there is no ground hit, so an airborne
             // wheel hangs fully extended.
             float travel = i < 2 ? frontSuspensionDistance : rearSuspensionDistance;
-            Vector3 wheelWidth = new Vector3(i%2==0? - frontWheelWidth/2:frontWheelWidth/2,0.0f,0.0f);
+            float width = i < 2 ? frontWheelWidth : rearWheelWidth;
+            Vector3 wheelWidth = new Vector3(i%2==0? - width/2:width/2,0.0f,0.0f);
             Vector3 position = collider.transform.localPosition -wheelWidth;
             
             if (collider.GetGroundHit(out hit))
@@ -338,7 +341,8 @@ public class VehicleChassis : MonoBehaviour
 
 
 
-            if (AmmountOfWheelsTouching == 0)
+            // Checked at the last wheel, once every wheel has been counted.
+            if (i == 3 && AmmountOfWheelsTouching == 0)
             {
                 rigidbody.AddTorque(Vector3.left * (Lean));
                 if (rigidbody.velocity.magnitude > 10 || rigidbody.velocity.magnitude < 1)

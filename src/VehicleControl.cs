@@ -53,8 +53,8 @@ public class VehicleControl : MonoBehaviour
             chassis.Lean = -5000f;
         }
 
-        // NO_CHANGE clears the lean too, so it acts only on the press event.
-        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE)
+        // The lean lasts while the button is held.
+        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
         {
             chassis.Lean = 0;
         }
@@ -67,7 +67,7 @@ public class VehicleControl : MonoBehaviour
             chassis.Lean = 5000f;
         }
 
-        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE)
+        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
         {
             chassis.Lean = 0;
         }
@@ -84,7 +84,7 @@ public class VehicleControl : MonoBehaviour
             ReverseGear = false;
         }
 
-        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE)
+        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
         {
             engine.accelerator = 0;
         }
@@ -124,7 +124,7 @@ public class VehicleControl : MonoBehaviour
         }
 
         // Releasing the button clears both the brake and the accelerator.
-        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE || ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE)
+        if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE)
         {
             chassis.brake = 0;
             engine.accelerator = 0;

@@ -1,5 +1,6 @@
 using UnityEngine; 
 using System.Collections.Generic; 
+using System.Globalization;
 
 public class Vehicles : MonoBehaviour
 {
@@ -67,14 +68,15 @@ public class Vehicles : MonoBehaviour
             
 
             // The first-run block writes the defaults from settings into PlayerPrefs only while
-            // VehiclesSetUp is not 1; afterwards the saved values win, so later edits to those
-            // settings columns do not reach existing saves.
+            // VehiclesSetUp is not 1, or for a vehicle with nothing saved yet; afterwards the saved
+            // values win, so later edits to those settings columns do not reach existing saves.
             if(
-            	PlayerPrefs.GetInt("VehiclesSetUp") != 1
+            	PlayerPrefs.GetInt("VehiclesSetUp") != 1 || PlayerPrefs.GetInt("Vehicle" + TempVehicle.VehicleName + "Engine") == 0
             )
             {
             	// Initial vehicle
-            	PlayerPrefs.SetInt("LastActiveVehicle",0);
+            	if(PlayerPrefs.GetInt("VehiclesSetUp") != 1)
+            		PlayerPrefs.SetInt("LastActiveVehicle",0);
             	// Initially active or not   VehicleLineArray[1]
             	if(VehicleLineArray[1] == "1")
             	{
@@ -93,36 +95,36 @@ public class Vehicles : MonoBehaviour
             	PlayerPrefs.SetString("Vehicle" + TempVehicle.VehicleName + "Diff Type",VehicleLineArray[4]);
             	
             	// Mass        VehicleLineArray[5]
-            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Mass",float.Parse(VehicleLineArray[5]));
+            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Mass",float.Parse(VehicleLineArray[5], CultureInfo.InvariantCulture));
             	
             	
             	// Front Spring  VehicleLineArray[6]
-            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Spring",float.Parse(VehicleLineArray[6]));
+            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Spring",float.Parse(VehicleLineArray[6], CultureInfo.InvariantCulture));
             	// Front Damper  VehicleLineArray[7]
-            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Damper",float.Parse(VehicleLineArray[7]));
+            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Damper",float.Parse(VehicleLineArray[7], CultureInfo.InvariantCulture));
 
                 // Rear Spring  VehicleLineArray[8]
-                PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Spring", float.Parse(VehicleLineArray[8]));
+                PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Spring", float.Parse(VehicleLineArray[8], CultureInfo.InvariantCulture));
                 // Rear Damper  VehicleLineArray[9]
-                PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Damper", float.Parse(VehicleLineArray[9]));
+                PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Damper", float.Parse(VehicleLineArray[9], CultureInfo.InvariantCulture));
             	
             	
             	// Front Wheel Radius  VehicleLineArray[10]
-            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Wheel Radius",float.Parse(VehicleLineArray[10]));
+            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Front Wheel Radius",float.Parse(VehicleLineArray[10], CultureInfo.InvariantCulture));
             	
             	// Rear Wheel Radius  VehicleLineArray[11]
-            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Wheel Radius",float.Parse(VehicleLineArray[11]));
+            	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Rear Wheel Radius",float.Parse(VehicleLineArray[11], CultureInfo.InvariantCulture));
             	
             	// Gears   VehicleLineArray[12] 
             	PlayerPrefs.SetInt("Vehicle" + TempVehicle.VehicleName + "Gears",int.Parse(VehicleLineArray[12]));
             	
             	// Final Drive Ratio   VehicleLineArray[13]
             	PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Final Drive Ratio",
-            	                     float.Parse(VehicleLineArray[13]));
+            	                     float.Parse(VehicleLineArray[13], CultureInfo.InvariantCulture));
             	
                 // Suspension Distance VehicleLineArray[16]
                 PlayerPrefs.SetFloat("Vehicle" + TempVehicle.VehicleName + "Suspension Distance",
-                                     float.Parse(VehicleLineArray[16]));
+                                     float.Parse(VehicleLineArray[16], CultureInfo.InvariantCulture));
             	// Setting up engine and transmission - defaults to 1
             	PlayerPrefs.SetInt("Vehicle" + TempVehicle.VehicleName + "Engine",1);
             	PlayerPrefs.SetInt("Vehicle" + TempVehicle.VehicleName + "Gearbox",1);

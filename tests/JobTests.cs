@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,13 @@ public class JobTests
 
 		Play.Restart("Menu");
 		Assert.Equal(2, PlayerPrefs.GetInt("GameOpenedNumberOfTimes"));
+
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
+		Play.Restart("Menu", s => s.Replace(",60,Grass", ",60.5,Grass").Replace("#Vehicles End#", "Trailer,0,0,RWD,Slip,1200,2500,200,2500,200,0.45,0.45,4,4,1,1,0.3,100\n#Vehicles End#"));
+		Assert.Equal(60.5f, Levels.LevelList[0].RequiredTimeToComplete);
+		Assert.Equal(0.3f, Products.ProductList.Single(p => p.Name == "SuspensionPickup1").Value);
+		Assert.Equal(0.45f, PlayerPrefs.GetFloat("VehicleTrailerFront Wheel Radius"));
+		Assert.Equal(1, PlayerPrefs.GetInt("VehicleTrailerEngine"));
 	}
 
 	[Fact]
@@ -256,6 +264,7 @@ public class JobTests
 		Assert.True(VehicleControl.ReverseGear);
 		Play.Do("release StopButton", "air", "press leanleftButton", "wait 0.1");
 		Assert.True(truck.rigidbody.angularVelocity.x < 0);
+		Assert.Equal(5000f, chassis.Lean);
 	}
 
 	[Fact]
@@ -429,9 +438,9 @@ public class JobTests
 		Assert.Null(Play.Get<FPSCounter>("FPS").guiText);
 
 		Vector3 orbit = Camera.main.transform.position;
-		Play.Do("mouse 10 0 -1", "wait 0.1");
+		for (int i = 0; i < 6; i++) Play.Do("mouse 10 0 -1");
 		Assert.NotEqual(orbit, Camera.main.transform.position);
-		Assert.Equal(3f, Play.Get<MouseOrbit>("Main Camera").distance);
+		Assert.Equal(18f, Play.Get<MouseOrbit>("Main Camera").distance);
 	}
 
 	[Fact]
@@ -447,8 +456,14 @@ public class JobTests
 		Vector3[] road = Play.Get<MeshFilter>("RoadDirtTrack1/Side Objects/RoadSideLeft1").sharedMesh.vertices;
 		Assert.True(road[0].y > 0);
 		Assert.True(road[10].y <= 0);
-		Assert.NotNull(Play.Get<MeshCollider>("RoadTarDual1"));
 		Assert.NotNull(Play.Get<MeshCollider>("RoadDirt1"));
+		Play.Do("wait 0.1");
+		Assert.Single(Play.Find("RoadTarDual1").GetComponentsInChildren<MeshCollider>());
+		Object.Destroy(Play.Find("RoadDirtTrack1"));
+		Play.Do("wait 0.1");
+		Play.Get<AssignMaterials>("Environment").Dessert = true;
+		Play.Do("wait 0.1");
+		Assert.Equal("TreesDessert", Play.Get<Renderer>("RoadTar1/Side Objects/BushLeft1").material.name);
 	}
 
 	[Fact]

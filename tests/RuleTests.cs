@@ -110,6 +110,13 @@ public class RuleTests
 		Assert.Equal(4, engine.gearIndex);
 		Play.Do("speed 1", "wait 1");
 		Assert.Equal(1, engine.gearIndex);
+		VehicleAutoTransmission auto = Vehicles.CurrentVehicleGO.GetComponent<VehicleAutoTransmission>();
+		auto.reverse = true;
+		Play.Do("wait 0.1");
+		Assert.Equal(-1, engine.gearIndex);
+		auto.reverse = false;
+		Play.Do("wait 0.1");
+		Assert.Equal(1, engine.gearIndex);
 	}
 
 	[Fact]
@@ -130,6 +137,11 @@ public class RuleTests
 		Play.Do("wait 0.5", "enter EndTrigger", "speed 20", "wait 0.5", "speed 0", "wait 3.5");
 		Assert.Contains("crashcollision", Play.Said());
 		Assert.Equal(4.17f, Play.Y("GameFailedHeading"), 2);
+
+		Play.Restart("LevelHills");
+		Time.fixedDeltaTime = 0.005f;
+		Play.Do("wait 0.5", "speed 20", "wait 0.5", "speed 15", "wait 0.5");
+		Assert.DoesNotContain("crashcollision", Play.Said());
 	}
 
 	[Fact]

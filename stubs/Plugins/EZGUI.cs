@@ -1,6 +1,7 @@
 // Stand-in for the EZGUI controls that the scripts use: SpriteText, UIButton, UISlider, UIScrollList
 // and their list items, with EZGUI's delegates. A tap sends the input delegates PRESS then RELEASE,
-// then the value-changed delegates, then invokes methodToInvoke on scriptWithMethodToInvoke.
+// then the value-changed delegates, then invokes methodToInvoke on scriptWithMethodToInvoke. A
+// button held down sends NO_CHANGE each frame until it is released.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,8 +52,11 @@ public class UIButton : ControlBase
 
 	public void SetColor(Color c) { color = c; }
 
-	public void Press() { SendInput(POINTER_INFO.INPUT_EVENT.PRESS); }
-	public void Release() { SendInput(POINTER_INFO.INPUT_EVENT.RELEASE); }
+	bool held;
+
+	public void Press() { held = true; SendInput(POINTER_INFO.INPUT_EVENT.PRESS); }
+	public void Release() { held = false; SendInput(POINTER_INFO.INPUT_EVENT.RELEASE); }
+	void Update() { if (held) SendInput(POINTER_INFO.INPUT_EVENT.NO_CHANGE); }
 	public void Tap()
 	{
 		Press();

@@ -60,7 +60,7 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { keysPressed.Add(key); }
-		/// <summary>Sets an input axis until the next physics step has read it.</summary>
+		/// <summary>Sets an input axis for the next frame.</summary>
 		public static void SetAxis(string axis, float value) { axes[axis] = value; }
 		public static void Click(string buttonText) { clicks.Add(buttonText); }
 		public static void SetSlider(string label, float value) { sliders[label] = value; }
@@ -86,7 +86,6 @@ namespace UnityEngine
 			{
 				fixedTime += Time.fixedDeltaTime;
 				Send("FixedUpdate");
-				axes.Clear();
 			}
 			Send("Update");
 			RunCoroutines();
@@ -94,6 +93,7 @@ namespace UnityEngine
 			Labels = new List<string>();
 			foreach (Behaviour b in Behaviours())
 				if (b.started && b.enabledCalled && !b.destroyed) { GUI.changed = false; Call(b, "OnGUI", null); }
+			axes.Clear();
 			keysDown.Clear();
 			clicked.Clear();
 			DestroyQueued();

@@ -47,6 +47,9 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
+		Mesh own;
+		/// <summary>This filter's own copy of sharedMesh, made on first use, as in Unity.</summary>
+		public Mesh mesh { get { if (own == null || sharedMesh != own) own = sharedMesh = new Mesh { vertices = sharedMesh == null ? new Vector3[0] : sharedMesh.vertices }; return own; } }
 	}
 
 	public class ParticleEmitter : Component

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return 1f / 60; } }
 		public static float smoothDeltaTime { get { return 1f / 60; } }
-		public static float fixedDeltaTime { get { return 0.02f; } }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)Engine.time; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelStart); } }
 		public static float realtimeSinceStartup { get { return (float)Engine.time; } }
