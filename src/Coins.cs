@@ -107,7 +107,8 @@ public class Coins : MonoBehaviour
 		{
 			GameEngine.PlaySoundPitch("kaching", 0.3f);
 		}
-		TextObject.Text = DisplayPrefix + TotalCoins;
+		// The stored count, which a later AddCoins may already have raised.
+		TextObject.Text = DisplayPrefix + PlayerPrefs.GetInt("Coins");
 		
 		if(PreviousShakeComplete)
 		{

@@ -144,6 +144,11 @@ public class DisplayProducts : MonoBehaviour
 					Sku = CrappySku;
 				}
 			}
+			// A product the store did not return gets no button.
+			if (Sku == null)
+			{
+				continue;
+			}
 			GameObject TempObject = (GameObject)Instantiate(productoDisplayGOAndroid, InitialPos, Quaternion.identity);
 			AllButtons.Add(TempObject);
 

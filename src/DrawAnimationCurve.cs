@@ -12,9 +12,9 @@ public class DrawAnimationCurve
 		float MaxValueX = 0; 
 
 		// Reset the texture
-		for(int x = 0; x <= EmptyTexture.width; x++)
+		for(int x = 0; x < EmptyTexture.width; x++)
 		{
-			for(int y = 0; y <= EmptyTexture.height; y++)
+			for(int y = 0; y < EmptyTexture.height; y++)
 			{	
 				Color pixelColor = EmptyTexture.GetPixel(x,y);
 
@@ -25,7 +25,7 @@ public class DrawAnimationCurve
 		float XRange = XTo - XFrom;
 		float YRange = YTo - YFrom;
 
-		for(int x = 0; x <= EmptyTexture.width; x++)
+		for(int x = 0; x < EmptyTexture.width; x++)
 		{	
 			// Maps pixel column to curve x. Example: XFrom 0, XTo 8000, width 400 gives 20 units
 			// per column, so column 100 samples x = 2000.

@@ -34,8 +34,8 @@ public class EngineAudio : MonoBehaviour
         if (clips.Length == 0)
             return;
 
-        // Kept just below 1 so cl+1 stays a valid index. With 3 clips and a mix of 0.99999, i =
-        // 1.99998, cl = 1 and cl+1 = 2.
+        // Kept just below 1 so cl+1 stays a valid index when there are two clips or more. With 3
+        // clips and a mix of 0.99999, i = 1.99998, cl = 1 and cl+1 = 2.
         mix = Mathf.Clamp(mix, 0, 0.99999f);
         // When the mix falls it drops at once; when it rises it eases up at lerpSpeed.
         if(mix < _mix)
@@ -68,9 +68,9 @@ public class EngineAudio : MonoBehaviour
         }
 
         sources[cl].volume = (1 - df);
-        sources[cl + 1].volume = df;
+        if (cl + 1 < clips.Length) sources[cl + 1].volume = df;
 
         sources[cl].pitch = 1 + (df * bend);
-        sources[cl+1].pitch = 1 - ((1-df) * bend);
+        if (cl + 1 < clips.Length) sources[cl+1].pitch = 1 - ((1-df) * bend);
     }
 }

@@ -170,6 +170,7 @@ public class GameEngine : MonoBehaviour {
 		Debug.Log(Volume);
 		Sound.volume = Volume;
 		MusicVolume = Volume;	
+		PlayerPrefs.SetFloat("MusicVolume", MusicVolume);
 	}
 	
 	public static void AdjustFXVolume(float Volume) {

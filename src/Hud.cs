@@ -100,7 +100,9 @@ public class Hud : MonoBehaviour {
 		iTween.MoveTo(LeanLeftButton, iTween.Hash("y", -151f, "time", 1.5f, "easetype", "easeOutSine", "islocal", true));
 		iTween.MoveTo(LeanRightButton, iTween.Hash("y", -151f, "time", 1.5f, "easetype", "easeOutSine", "islocal", true));
 		// Only the Hint tween carries the callback; it is the longest at 2 seconds, so
-		// DisableButtons runs after every button has left.
+		// DisableButtons runs after every button has left. A hidden Hint is made active again, or
+		// its tween would never run.
+		Hint.SetActive(true);
 		iTween.MoveTo(Hint, iTween.Hash("y", -150f, "time", 2f, "easetype", "easeOutSine", "islocal", true, "onComplete", "DisableButtons",  "onCompleteTarget", ThisGameObject));
 		iTween.MoveTo(PauseButton, iTween.Hash("y", -151f, "time", 0.5f, "easetype", "easeOutSine", "islocal", true));
 		

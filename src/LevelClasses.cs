@@ -98,12 +98,14 @@ public class Levels : MonoBehaviour {
 					TheLevelToCreate.Active = false;
 			}
 
-			// Runs for every line, so the index read below is always 0.
-			CurrentLevelIndex = 0;
-			PlayerPrefs.SetInt("CurrentLevelIndex", CurrentLevelIndex);
+			// Runs on first setup only, so a saved index is kept.
+			if (PlayerPrefs.GetInt("LevelsSetUp") != 1) {
+				CurrentLevelIndex = 0;
+				PlayerPrefs.SetInt("CurrentLevelIndex", CurrentLevelIndex);
+			}
 		}
 		
-		// Start-up therefore always selects the first level.
+		// Start-up selects the saved level, the first one on first setup.
 		CurrentLevelIndex = PlayerPrefs.GetInt("CurrentLevelIndex");
 		CurrentLevel = Levels.LevelList[CurrentLevelIndex];
 		

@@ -41,7 +41,9 @@ public class MusicLoopPlayer : MonoBehaviour {
 		int Y = int.Parse(Cha);
 		
 		audio.clip = Loops[Y];
-		audio.volume = GameEngine.MusicVolume;
+		// While fading, iTween owns the volume.
+		if (Fading == false)
+			audio.volume = GameEngine.MusicVolume;
 		audio.Play();
 	}
 	

@@ -11,8 +11,8 @@ public class Pathing
     }
  
     /// <summary>
-    /// iOS and Android both read from dataPath + "/Raw". Every other platform uses the
-    /// StreamingAssets folder.
+    /// iOS reads from dataPath + "/Raw" and Android from the assets entry inside its package.
+    /// Every other platform uses the StreamingAssets folder.
     /// </summary>
     public static string AppContentDataUri
     {
@@ -24,7 +24,7 @@ public class Pathing
             }
             else if (Application.platform == RuntimePlatform.Android)
             {
-                return AppDataPath + "/Raw";
+                return "jar:file://" + AppDataPath + "!/assets";
             }
             else
             {

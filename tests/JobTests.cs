@@ -407,6 +407,10 @@ public class JobTests
 		MusicLoopPlayer.FadeOut(1);
 		Play.Do("wait 1.1");
 		Assert.Equal(0f, Play.Get<AudioSource>("Music").volume);
+		Play.Said();
+		Play.Do("wait 8");
+		Assert.Contains("MenuLoop1 volume 0 ", Play.Said());
+		Assert.Equal(0f, Play.Get<AudioSource>("Music").volume);
 		MusicLoopPlayer.FadeIn(1);
 		Play.Do("wait 1.1");
 		Assert.Equal(1f, Play.Get<AudioSource>("Music").volume);
@@ -500,7 +504,7 @@ public class JobTests
 		Assert.Null(Play.Find("Smoke"));
 		Assert.Equal(170f, Play.Find("Signpost").transform.eulerAngles.y, 2);
 		Assert.InRange(Play.Find("World").transform.eulerAngles.y, 290f, 300f);
-		Assert.Equal(Application.dataPath + "/Raw", Pathing.AppContentDataUri);
+		Assert.Equal("jar:file://" + Application.dataPath + "!/assets", Pathing.AppContentDataUri);
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Assert.Equal(Application.dataPath + "/StreamingAssets", Pathing.AppContentDataUri);
 	}

@@ -238,6 +238,13 @@ public class RuleTests
 		Assert.Equal(new[] { true, true, false }, sources.Select(s => s.isPlaying));
 		Assert.Equal(1.2f, sources[0].pitch, 3);
 		Assert.Equal(0.8f, sources[1].pitch, 3);
+
+		audio = new GameObject("One clip").AddComponent<EngineAudio>();
+		audio.clips = new[] { new AudioClip("Only", 1) };
+		Play.Said();
+		Play.Do("wait 0.1");
+		Assert.DoesNotContain("Exception", Play.Said());
+		Assert.Equal(1f, audio.GetComponent<AudioSource>().volume);
 	}
 
 	[Fact]
