@@ -95,6 +95,14 @@ public class Hud : MonoBehaviour {
 	
 	void TakeOutButtons () {
 		
+		// Stops the tweens still bringing the buttons in, so that a pause soon after the start
+		// does not bring them back.
+		iTween.Stop(GoButton);
+		iTween.Stop(StopButton);
+		iTween.Stop(LeanLeftButton);
+		iTween.Stop(LeanRightButton);
+		iTween.Stop(Hint);
+		iTween.Stop(PauseButton);
 		iTween.MoveTo(GoButton, iTween.Hash("y", -151f, "time", 0.5f, "easetype", "easeOutSine", "islocal", true));
 		iTween.MoveTo(StopButton, iTween.Hash("y", -151f, "time", 0.5f, "easetype", "easeOutSine", "islocal", true));
 		iTween.MoveTo(LeanLeftButton, iTween.Hash("y", -151f, "time", 1.5f, "easetype", "easeOutSine", "islocal", true));

@@ -329,7 +329,8 @@ public class JobTests
 		Play.Start("LevelHills");
 		Play.Do("wait 1", "tap PauseButton");
 		string clock = Play.Text("TimeDisplay");
-		Play.Do("wait 2");
+		Play.Do("wait 2.1");
+		Assert.Null(Play.Find("PauseButton"));
 		Assert.Equal(clock, Play.Text("TimeDisplay"));
 		Assert.Equal(9.76f, Play.Y("GamePausedHeading"), 2);
 		Assert.Equal(3.6f, Play.Y("NextButton"), 2);
