@@ -80,7 +80,7 @@ public class DisplayProducts : MonoBehaviour
         HideProducts();
 		StoreKitGUIManager.TransactionInProgress = true;
 
-        ProductToDisplay ptd = ((obj as UIButton).gameObject.GetComponent<ProductToDisplay>());
+        ProductToDisplay ptd = obj.gameObject.GetComponent<ProductToDisplay>();
         Debug.Log("Button name: " + obj.gameObject.name);
         GoogleIAB.purchaseProduct(ptd.productIdentifier);
 		

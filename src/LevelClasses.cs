@@ -21,8 +21,7 @@ public class Level {
 	
 	public static Level CreateLevel()
 	{
-		Level ret = new Level();
-		return ret;
+		return new Level();
 	}
 }
 

@@ -11,7 +11,6 @@ public class Product {
 	public bool Selected;
 	
 	public static Product CreateProduct() {
-		Product SomeType = new Product();
-		return SomeType;
+		return new Product();
 	}
 }

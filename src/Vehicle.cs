@@ -9,7 +9,6 @@ public class Vehicle {
 	public bool Active;
 	
 	public static Vehicle CreateVehicle() {
-		Vehicle SomeType = new Vehicle();
-		return SomeType;
+		return new Vehicle();
 	}
 }

@@ -79,7 +79,7 @@ public class VehicleChassis : MonoBehaviour
             WheelCollider wheelCollider = wheelColliders[i] = wc.AddComponent<WheelCollider>();
 
             // Add a sphere collider 0.1 radius
-            SphereCollider sc = wc.AddComponent<SphereCollider>() as SphereCollider;
+            SphereCollider sc = wc.AddComponent<SphereCollider>();
             sc.radius = 0.1f;
 
             // Set suspension characteristics

@@ -36,7 +36,7 @@ public class VehicleEngine : MonoBehaviour
         }
         // Example: wheelRPM 400, finalDriveRatio 3.5 and a gear ratio of 2 give 1000 + 2800 =
         // 3800.
-        motorRPM = minRPM + (rpm * finalDriveRatio * gearRatios.Evaluate((float)gearIndex));
+        motorRPM = minRPM + (rpm * finalDriveRatio * gearRatios.Evaluate(gearIndex));
         // InverseLerp clamps the result to 0..1 for the audio mix.
         engineAudio.mix = Mathf.InverseLerp(minRPM, maxRPM, motorRPM);
     }
@@ -45,7 +45,7 @@ public class VehicleEngine : MonoBehaviour
     {
         // gearRatios is keyed by gear index, including -1 for reverse. The sign of the torque
         // follows the curve's value.
-        float torque = torqueCurve.Evaluate(motorRPM) * gearRatios.Evaluate((float)gearIndex) * finalDriveRatio;
+        float torque = torqueCurve.Evaluate(motorRPM) * gearRatios.Evaluate(gearIndex) * finalDriveRatio;
         chassis.motorTorque = torque * accelerator;
 
         // Negative torque is limited to -3000; positive torque has no cap.
