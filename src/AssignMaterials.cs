@@ -283,9 +283,9 @@ using UnityEngine;
 	/// </summary>
 	void RandomiseMesh (GameObject SourceMesh, float Multiplier, bool AddCollider)
 	{
-		Mesh SourceMeshMesh = SourceMesh.GetComponent<MeshFilter>().mesh;
+		Mesh TheMesh = SourceMesh.GetComponent<MeshFilter>().mesh;
 
-		Vector3[] Vertices = SourceMeshMesh.vertices;
+		Vector3[] Vertices = TheMesh.vertices;
 
 		for (int i = 0; i < Vertices.Length; i++) 
 		{
@@ -303,7 +303,7 @@ using UnityEngine;
 			Vertices[i].y += Random.Range(0,MoveBy);
 		}
 			
-		SourceMeshMesh.vertices = Vertices;
+		TheMesh.vertices = Vertices;
 			
 		// Adds the collider only if none is present, so repeated runs keep one.
 		if (AddCollider) {

@@ -55,13 +55,13 @@ public class DisplayProducts : MonoBehaviour
 	
     static int ExtractCoinsFromID(string productIdentifier)
     {
-        string Reverse = productIdentifier.Substring(productIdentifier.LastIndexOf("."));
-        string r = string.Join(null, System.Text.RegularExpressions.Regex.Split(Reverse, "[^\\d]"));
+        string Suffix = productIdentifier.Substring(productIdentifier.LastIndexOf("."));
+        string Digits = string.Join(null, Regex.Split(Suffix, "[^\\d]"));
 
-        int i;
-        int.TryParse(r, out i);
+        int CoinAmount;
+        int.TryParse(Digits, out CoinAmount);
 
-        return i;
+        return CoinAmount;
     }
 
     public static void AndroidProductPurchased(string ProductID)
@@ -137,11 +137,11 @@ public class DisplayProducts : MonoBehaviour
 			// Find the store entry matching this product identifier
 			GoogleSkuInfo Sku = null;
 			
-			foreach(GoogleSkuInfo CrappySku in skus)
+			foreach(GoogleSkuInfo StoreSku in skus)
 			{
-				if(CrappySku.productId == Product)
+				if(StoreSku.productId == Product)
 				{
-					Sku = CrappySku;
+					Sku = StoreSku;
 				}
 			}
 			// A product the store did not return gets no button.

@@ -165,8 +165,8 @@ public class GameEngine : MonoBehaviour {
 	}
 	
 	public static void AdjustMusicVolume(float Volume) {
-		GameObject GameEngine = GameObject.Find("Sounds/Music");
-		AudioSource Sound = GameEngine.GetComponent<AudioSource>();
+		GameObject MusicObject = GameObject.Find("Sounds/Music");
+		AudioSource Sound = MusicObject.GetComponent<AudioSource>();
 		Debug.Log(Volume);
 		Sound.volume = Volume;
 		MusicVolume = Volume;	
@@ -186,9 +186,9 @@ public class GameEngine : MonoBehaviour {
 		if (SoundToPlay.Contains("-")) {
 			string[] SplitString = SoundToPlay.Split("-"[0]);
 			GameObject MainCamera = Camera.main.gameObject;
-			Transform GameEngine = MainCamera.transform.Find("Sounds/" + SplitString[0]);
-			if (GameEngine) {
-				AudioSource Sound = GameEngine.GetComponent<AudioSource>();
+			Transform SoundObject = MainCamera.transform.Find("Sounds/" + SplitString[0]);
+			if (SoundObject) {
+				AudioSource Sound = SoundObject.GetComponent<AudioSource>();
 				Sound.pitch = float.Parse(SplitString[1], CultureInfo.InvariantCulture);
 				Sound.volume = FXVolume * Volume;
 				Sound.Play();
@@ -218,9 +218,9 @@ public class GameEngine : MonoBehaviour {
 	}
 	
 	public static bool SoundIsPlaying(string SoundToPlay) {
-		Transform GameEngine = Camera.main.gameObject.transform.Find("Sounds/" + SoundToPlay);
-		if (GameEngine) {
-			AudioSource Sound = GameEngine.GetComponent<AudioSource>();
+		Transform SoundObject = Camera.main.gameObject.transform.Find("Sounds/" + SoundToPlay);
+		if (SoundObject) {
+			AudioSource Sound = SoundObject.GetComponent<AudioSource>();
 			if (Sound) {
 				return Sound.isPlaying;
 			}
@@ -230,9 +230,9 @@ public class GameEngine : MonoBehaviour {
 	
 	public static void PlaySound(string SoundToPlay, bool RandomPitch, bool FixedPitch, float pitch, float Volume = 1) {
 		GameObject MainCamera = Camera.main.gameObject;
-		Transform GameEngine = MainCamera.transform.Find("Sounds/" + SoundToPlay);
-		if (GameEngine) {
-			AudioSource Sound = GameEngine.GetComponent<AudioSource>();
+		Transform SoundObject = MainCamera.transform.Find("Sounds/" + SoundToPlay);
+		if (SoundObject) {
+			AudioSource Sound = SoundObject.GetComponent<AudioSource>();
 			if (FixedPitch)
 				Sound.pitch = pitch;
 			else if(RandomPitch)

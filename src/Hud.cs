@@ -152,9 +152,9 @@ public class Hud : MonoBehaviour {
 			Levels.SetStar1 ();
 			
 			// Star 1
-			GameObject S = Instantiate(StarPrefab) as GameObject;
-			S.transform.parent = StarsBackground.transform;
-			S.transform.localPosition = new Vector3(-1.359191f, -0.1899414f, -0.1f);
+			GameObject Star1 = Instantiate(StarPrefab) as GameObject;
+			Star1.transform.parent = StarsBackground.transform;
+			Star1.transform.localPosition = new Vector3(-1.359191f, -0.1899414f, -0.1f);
 			
 			// Star 2
 			GameObject[] Coins = GameObject.FindGameObjectsWithTag("Coin");
@@ -162,18 +162,18 @@ public class Hud : MonoBehaviour {
 				
 				Levels.SetStar2 ();
 				
-				GameObject S2 = Instantiate(StarPrefab) as GameObject;
-				S2.transform.parent = StarsBackground.transform;
-				S2.transform.localPosition = new Vector3(-0.1076255f, -0.114563f, -0.1f);
+				GameObject Star2 = Instantiate(StarPrefab) as GameObject;
+				Star2.transform.parent = StarsBackground.transform;
+				Star2.transform.localPosition = new Vector3(-0.1076255f, -0.114563f, -0.1f);
 			}
 			
 			if (Levels.CurrentLevel.TimeToCompleteThisLevel < Levels.CurrentLevel.RequiredTimeToComplete) {
 				
 				Levels.SetStar3 ();
 			
-				GameObject S2 = Instantiate(StarPrefab) as GameObject;
-				S2.transform.parent = StarsBackground.transform;
-				S2.transform.localPosition = new Vector3(1.219335f, -0.114563f, -0.1f);
+				GameObject Star3 = Instantiate(StarPrefab) as GameObject;
+				Star3.transform.parent = StarsBackground.transform;
+				Star3.transform.localPosition = new Vector3(1.219335f, -0.114563f, -0.1f);
 			}
 		}
 
@@ -189,13 +189,13 @@ public class Hud : MonoBehaviour {
 			iTween.MoveTo(GameFailedHeading, iTween.Hash("y", 9.76f, "time", 0.5f, "easetype", "easeOutSine", "islocal", true, "delay", 0.3f));
 			
 			// Moves the upgrade prompt buttons out of view at once, with no tween.
-			Vector3 Clear1 = NotNowButton.transform.localPosition;
-			Clear1.y = -10;
-			NotNowButton.transform.localPosition = Clear1;
+			Vector3 NotNowPosition = NotNowButton.transform.localPosition;
+			NotNowPosition.y = -10;
+			NotNowButton.transform.localPosition = NotNowPosition;
 			
-			Vector3 Clear2 = YesButton.transform.localPosition;
-			Clear2.y = -10;
-			YesButton.transform.localPosition = Clear2;
+			Vector3 YesPosition = YesButton.transform.localPosition;
+			YesPosition.y = -10;
+			YesButton.transform.localPosition = YesPosition;
 			
 			if (Levels.NextLevelIsActive()) {
 				iTween.MoveTo(NextButton, iTween.Hash("y", 5.43f, "time", 0.5f, "easetype", "easeOutSine", "islocal", true, "delay", 1.5f));

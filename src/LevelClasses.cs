@@ -43,7 +43,7 @@ public class Levels : MonoBehaviour {
 	/// Appends to the static list and never clears it. Every line needs at least seven fields, or
 	/// the indexing below throws.
 	/// </summary>
-	public void StartAfterGameEngine(string SomeString) {
+	public void StartAfterGameEngine(string Status) {
 		string LevelList = GameEngine.GetSettingBlock("Level List");
 		string[] Lines = Regex.Split(LevelList, "\n");
 		

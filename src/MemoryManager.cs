@@ -29,7 +29,7 @@ public class MemoryManager : MonoBehaviour {
 		ThisGameObject = gameObject;
 	}	
 		
-	void StartAfterGameEngine(string SomeString) {
+	void StartAfterGameEngine(string Status) {
 		if (GameEngine.GetSettingBlock("Debug Enabled") != "yes") {
 		}
 	}

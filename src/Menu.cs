@@ -112,13 +112,13 @@ public class Menu : MonoBehaviour {
 		Music.audio.volume = PlayerVol;
 		MusicSlider.Value = PlayerVol;
 		
-		float PlayerVol1 = PlayerPrefs.GetFloat("FXVolume");
-		EffectsSlider.Value = PlayerVol1;
+		float PlayerFXVol = PlayerPrefs.GetFloat("FXVolume");
+		EffectsSlider.Value = PlayerFXVol;
 		
 		//Credits
         string[] AboutString = AboutTextDoc.text.Split("\r\n"[0]);
-		foreach (string A in AboutString) {
-			CreditsScrollBox.CreateItem(playerItemPrefab, A);
+		foreach (string Line in AboutString) {
+			CreditsScrollBox.CreateItem(playerItemPrefab, Line);
 		}
 		
 	 	foreach (Level TheLevel in Levels.LevelList) {
@@ -126,12 +126,12 @@ public class Menu : MonoBehaviour {
 				var NewItem = LevelSelectScrollBox.CreateItem(LevelSelectListItemPrefab);
 				
 				Transform LevelNameText = NewItem.transform.Find("LevelNameText");
-                SpriteText SpriteText = LevelNameText.gameObject.GetComponent<SpriteText>();
-				SpriteText.Text = TheLevel.LevelName;
+                SpriteText LevelNameSprite = LevelNameText.gameObject.GetComponent<SpriteText>();
+				LevelNameSprite.Text = TheLevel.LevelName;
 				
 				Transform LevelDescriptionText = NewItem.transform.Find("LevelDescriptionText");
-                SpriteText SpriteText2 = LevelDescriptionText.gameObject.GetComponent<SpriteText>();
-				SpriteText2.Text = TheLevel.LevelDescription;
+                SpriteText LevelDescriptionSprite = LevelDescriptionText.gameObject.GetComponent<SpriteText>();
+				LevelDescriptionSprite.Text = TheLevel.LevelDescription;
 
 				if (TheLevel.LevelType == "Bonus") {
 					GameObject BonusRound = (GameObject)Instantiate(BonusRoundPrefab);
@@ -161,8 +161,8 @@ public class Menu : MonoBehaviour {
 				var NewItem = LevelSelectScrollBox.CreateItem(LevelSelectListItemDisabledPrefab);
 				
 				Transform LevelDescriptionText = NewItem.transform.Find("LevelDescriptionText");
-                SpriteText SpriteText2 = LevelDescriptionText.gameObject.GetComponent<SpriteText>();
-				SpriteText2.Text = TheLevel.LevelDescription;
+                SpriteText LevelDescriptionSprite = LevelDescriptionText.gameObject.GetComponent<SpriteText>();
+				LevelDescriptionSprite.Text = TheLevel.LevelDescription;
 				
 				if (TheLevel.LevelType == "Bonus") {
 					GameObject BonusRound = (GameObject)Instantiate(BonusRoundPrefab);
@@ -468,8 +468,8 @@ public class Menu : MonoBehaviour {
 		
 		//Prefab issue fix here
 		if (VehicleToLock) {
-			VehicleChassis ChasisScript = VehicleToLock.GetComponent<VehicleChassis>();
-			Destroy(ChasisScript);
+			VehicleChassis ChassisScript = VehicleToLock.GetComponent<VehicleChassis>();
+			Destroy(ChassisScript);
 				
 			WheelCollider[] WheelColliders = VehicleToLock.GetComponentsInChildren<WheelCollider>();
 			
@@ -616,10 +616,10 @@ public class Menu : MonoBehaviour {
 		
 		foreach (Transform FoundObject in UpgradeMenu.transform)
 		{
-			Vector3 ho = FoundObject.position;
+			Vector3 Position = FoundObject.position;
 			// Only children not already at 2.3 are moved, so panels that are already hidden are
 			// not animated again.
-			if (ho.y != 2.3f) {
+			if (Position.y != 2.3f) {
 				iTween.MoveTo(FoundObject.gameObject, iTween.Hash("y", 2.3f, "time", 0.2f, "easetype", "easeOutSine", "islocal", true));
 			}
 		}
@@ -679,8 +679,8 @@ public class Menu : MonoBehaviour {
 	
 	void DisplayUpgradeMenu(string TheMenuItem, GameObject UpgradeMenuGo) {
 		Transform DescriptionText = UpgradeMenuGo.transform.Find("DescriptionText");
-        SpriteText SpriteText = DescriptionText.gameObject.GetComponent<SpriteText>();
-		SpriteText.Text = TheMenuItem;
+        SpriteText DescriptionSprite = DescriptionText.gameObject.GetComponent<SpriteText>();
+		DescriptionSprite.Text = TheMenuItem;
 		
 		Products.CurrentProductMenuItem = TheMenuItem;
 		Products.CurrentProductMenu = UpgradeMenuGo;

@@ -36,11 +36,10 @@ public class MusicLoopPlayer : MonoBehaviour {
 		if (CurrentLoop >= Sequence.Length)
 			CurrentLoop = 0;
 			
-		string Cha =  Sequence.Substring(CurrentLoop, 1);
 		// Any non-digit character throws. The digit must be below Loops.Length.
-		int Y = int.Parse(Cha);
+		int Loop = int.Parse(Sequence.Substring(CurrentLoop, 1));
 		
-		audio.clip = Loops[Y];
+		audio.clip = Loops[Loop];
 		// While fading, iTween owns the volume.
 		if (Fading == false)
 			audio.volume = GameEngine.MusicVolume;

@@ -35,7 +35,7 @@ public class Products : MonoBehaviour {
 	/// Each row is Name,initial Active,Price,Value,forced Active,initial Selected; a row with fewer
 	/// than six fields throws here.
 	/// </summary>
-	public void StartAfterGameEngine(string SomeString) {
+	public void StartAfterGameEngine(string Status) {
 		ThisGameObject = this.gameObject;
 		string ProductsBlock = GameEngine.GetSettingBlock("Products");
 		string[] SplitInput = Regex.Split(ProductsBlock,"\n");
@@ -130,7 +130,7 @@ public class Products : MonoBehaviour {
 				} else {
 					// Suspension and wheel values go straight to per-vehicle prefs keyed by the
 					// product type.
-					string ItemName = GetProductTypeFromname(CurrentProducts[Item - 1].Name);
+					string ItemName = GetProductTypeFromName(CurrentProducts[Item - 1].Name);
 					if (ItemName == "Front Spring") {
 						PlayerPrefs.SetFloat("Vehicle" + Vehicles.CurrentVehicle.VehicleName + "Front Spring", CurrentProducts[Item - 1].Value);
 					} if (ItemName == "Front Damper"){
@@ -174,7 +174,7 @@ public class Products : MonoBehaviour {
 	/// Product names are type followed by vehicle name, e.g. "Front SpringCar1" gives "Front
 	/// Spring"; throws if the vehicle name is absent.
 	/// </summary>
-	static string GetProductTypeFromname(string Name) {
+	static string GetProductTypeFromName(string Name) {
 		int Length = Name.IndexOf(Vehicles.CurrentVehicle.VehicleName);
 		return Name.Substring(0, Length);
 	}
@@ -187,9 +187,9 @@ public class Products : MonoBehaviour {
 		CurrentProducts = new Product[3];
 		int j = 0;
 		float CurrentValue = 0;
-		foreach (Product SomeName in ProductList) {
-			if (SomeName.Name.Contains(CurrentProductMenuItem + Vehicles.CurrentVehicle.VehicleName)) {
-				CurrentProducts[j] = SomeName;
+		foreach (Product TheProduct in ProductList) {
+			if (TheProduct.Name.Contains(CurrentProductMenuItem + Vehicles.CurrentVehicle.VehicleName)) {
+				CurrentProducts[j] = TheProduct;
 				if (CurrentProducts[j].Selected) {
 					SetColor(j + 1, new Color(1f, 0.921f, 0.654f));
 					SetValue(j + 1, "Current", "Select");

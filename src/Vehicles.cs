@@ -42,13 +42,13 @@ public class Vehicles : MonoBehaviour
 		ThisGameObject = gameObject;
 	}
 	
-	public void StartAfterGameEngine(string SomeString)
+	public void StartAfterGameEngine(string Status)
 	{
 		ThisGameObject = gameObject;
 		
         // This is a unity Awake function replacement to make sure game engine loaded
-        string[] myArray = GameEngine.GetSettingBlock("Vehicles").Split("\n"[0]);   
-        foreach(string VehicleLine in myArray) 
+        string[] VehicleLines = GameEngine.GetSettingBlock("Vehicles").Split("\n"[0]);   
+        foreach(string VehicleLine in VehicleLines) 
         {
 
             // One Vehicle is created and added to VehicleList per settings line, so list order is
