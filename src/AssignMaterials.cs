@@ -236,7 +236,6 @@ using UnityEngine;
 				DirtRoadRight.renderer.material = RoadSide;
 			
 				DirtRoadTrack.renderer.material = RoadTrack;
-				DirtRoadTrack.renderer.material = RoadTrack;
 			
 				DirtRoadObjects3 .renderer.material = Trees;
 				DirtRoadObjects4 .renderer.material = Trees;

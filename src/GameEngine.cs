@@ -71,14 +71,12 @@ public class GameEngine : MonoBehaviour {
 		int StartPosition;
 		int EndPosition;
 		int StartPositionLength;
-		string Response; 
 		string Start = "#" + BlockName + " Start#\n";
 		string End = "#" + BlockName + " End#";
 		StartPosition = GameSettings.IndexOf(Start);
 		EndPosition = GameSettings.IndexOf(End) - 1;
 		StartPositionLength = StartPosition + Start.Length;
-		Response = GameSettings.Substring(StartPositionLength, (EndPosition-StartPositionLength));
-		return Response;
+		return GameSettings.Substring(StartPositionLength, (EndPosition-StartPositionLength));
 	}
 	
 	public static string GetSettingField(string Setting, string Name, string Field) {
@@ -111,7 +109,7 @@ public class GameEngine : MonoBehaviour {
 		
 		string GameVersion = GetSettingBlock("Game Version");
 		
-		if ((GameVersion != PlayerPrefs.GetString("Game Version"))) {
+		if (GameVersion != PlayerPrefs.GetString("Game Version")) {
 			Debug.Log("Game version changed from " + PlayerPrefs.GetString("Game Version") + " to " + GameVersion + " - Resseting game variables.");
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetString("Game Version", GameVersion);
@@ -208,8 +206,6 @@ public class GameEngine : MonoBehaviour {
 	
 	void ResetGame() {
 		PlayerPrefs.DeleteAll();
-		for(int i=0; i <= 9;i++) {
-		}
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 	

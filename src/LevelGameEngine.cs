@@ -15,21 +15,21 @@ public class LevelGameEngine : MonoBehaviour {
 		// Resets the coin count at every scene load, including retries.
 		Levels.CurrentLevel.Coins = 0;
 		
-		GameObject Markers1 = GameObject.Find("RoadTar1");
-		if (Markers1) {
+		GameObject TarRoad = GameObject.Find("RoadTar1");
+		if (TarRoad) {
 			// Each Find on a child assumes a Markers child exists under a road that is found; a
 			// missing child throws.
-			Destroy((GameObject.Find("RoadTar1").transform.Find("Markers")).gameObject);
+			Destroy(TarRoad.transform.Find("Markers").gameObject);
 		}
 		
-		GameObject Markers2 = GameObject.Find("RoadBelowBridge1");
-		if (Markers2) {
-			Destroy((GameObject.Find("RoadBelowBridge1").transform.Find("Markers")).gameObject);
+		GameObject RoadBelowBridge = GameObject.Find("RoadBelowBridge1");
+		if (RoadBelowBridge) {
+			Destroy(RoadBelowBridge.transform.Find("Markers").gameObject);
 		}
 		
-		GameObject DirtMarkers = GameObject.Find("RoadDirtTrack1");
-		if (DirtMarkers) {
-			Destroy((GameObject.Find("RoadDirtTrack1").transform.Find("Markers")).gameObject);
+		GameObject DirtRoad = GameObject.Find("RoadDirtTrack1");
+		if (DirtRoad) {
+			Destroy(DirtRoad.transform.Find("Markers").gameObject);
 		}
 		
 		// These side objects are queued with MemoryManager for later removal, not destroyed here.
@@ -90,7 +90,7 @@ public class LevelGameEngine : MonoBehaviour {
 		TimeCounter.StartCounter ();
 		
 		if (TimeToBeatDisplay) {
-			TimeToBeatDisplay.Text = ( TimeCounter.FormatTime( Levels.CurrentLevel.RequiredTimeToComplete));
+			TimeToBeatDisplay.Text = TimeCounter.FormatTime( Levels.CurrentLevel.RequiredTimeToComplete);
 		}
 		
 		SmoothFollow.Car = Vehicles.CurrentVehicleGO.rigidbody;

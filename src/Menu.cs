@@ -116,7 +116,7 @@ public class Menu : MonoBehaviour {
 		EffectsSlider.Value = PlayerFXVol;
 		
 		//Credits
-        string[] AboutString = AboutTextDoc.text.Split("\r\n"[0]);
+        string[] AboutString = AboutTextDoc.text.Split('\r');
 		foreach (string Line in AboutString) {
 			CreditsScrollBox.CreateItem(playerItemPrefab, Line);
 		}
@@ -367,9 +367,6 @@ public class Menu : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		
 		MainCam.enabled = OnOff;
-		RotatingWheel.renderer.enabled = OnOff;
-		RotatingWheelBase.renderer.enabled = OnOff;
-		
 		RotatingWheel.renderer.enabled = OnOff;
 		RotatingWheelBase.renderer.enabled = OnOff;
 	}
