@@ -363,8 +363,8 @@ public class VehicleChassis : MonoBehaviour
 
             // Converts rpm to degrees per second: 60 rpm is 1 rev/s, which is 360°/s. Repeat keeps
             // the angle in [0, 360).
-            float rpm = (collider.rpm / 60f);
-            float deg_per_sec = (rpm * 360);
+            float rev_per_sec = collider.rpm / 60f;
+            float deg_per_sec = rev_per_sec * 360;
             wheelSpeeds[i] = Mathf.Repeat(wheelSpeeds[i] + deg_per_sec * Time.deltaTime, 360);
             collider.motorTorque = wheelTorque[i];
             // brake runs from 0 to 1 and scales maxBrakePower.
